@@ -200,6 +200,7 @@ public class EnemyAI : MonoBehaviour {
 		
 			GotDeactive();
 			isDead =true;
+			GameManager._enemiesKilled++;
 			navMeshAgent.Stop ();
 			StartCoroutine ("AlarmNearbyEnemy",10);
 			if(colliderss)
