@@ -33,8 +33,6 @@ namespace UnityEngine {
 		public readonly Vector3 eulerAngles;
 		internal Quaternion(Vector3 e) { eulerAngles = new Vector3(Wrap(e.x), Wrap(e.y), Wrap(e.z)); }
 
-		public static Quaternion identity { get { return new Quaternion(); } }
-
 		public static Quaternion LookRotation(Vector3 forward) {
 			float flat = MathF.Sqrt(forward.x * forward.x + forward.z * forward.z);
 			return new Quaternion(new Vector3(MathF.Atan2(-forward.y, flat), MathF.Atan2(forward.x, forward.z), 0) * (180 / MathF.PI));

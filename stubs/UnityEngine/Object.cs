@@ -111,7 +111,7 @@ namespace UnityEngine {
 	// Positions are world positions; parent only links a child to the object it goes with.
 	public class Transform : Component {
 		public Vector3 position;
-		public Quaternion rotation = Quaternion.identity;
+		public Quaternion rotation;
 		public Transform parent;
 
 		public Vector3 eulerAngles {
