@@ -99,13 +99,13 @@ public class EnemyAI : MonoBehaviour {
 		}
 
 		/// <summary>
-		/// Dead enemies ignore alarms. Waking raises listenDistance to 100 so the enemy keeps
+		/// Dead or already awake enemies ignore alarms. Waking raises listenDistance to 100 so the enemy keeps
 		/// tracking the player from far away; a direct sighting alarms a 20-unit radius, a relayed
 		/// alarm only 5, which keeps the chain from spreading endlessly.
 		/// </summary>
 		public void GotActive(bool nearbyOnly = false)
 		{
-			if (!isDead) 
+			if (!isDead && !isActive) 
 			{
 				isActive = true;
 				enemyPatrol.patrol = false;	
@@ -150,8 +150,8 @@ public class EnemyAI : MonoBehaviour {
 		}
 
 		/// <summary>
-		/// Cover is looked up once per engagement; chase sets findCover again so the next attack
-		/// after a chase searches anew.
+		/// Cover is looked up once per engagement; chase and death set findCover again so the next attack
+		/// after a chase or a respawn searches anew.
 		/// </summary>
 		public void Attack ()
 		{
@@ -200,6 +200,7 @@ public class EnemyAI : MonoBehaviour {
 		
 			GotDeactive();
 			isDead =true;
+			enemyPatrol.patrol = false;
 			GameManager._enemiesKilled++;
 			navMeshAgent.Stop ();
 			StartCoroutine ("AlarmNearbyEnemy",10);

@@ -32,6 +32,7 @@ public class EnemyCover : MonoBehaviour {
 			if(coverPointIndex!=-1)
 			{
 				EnemiesCoverPointsManager.instance.allPoints[coverPointIndex].occupied =false;
+				coverPointIndex =-1;
 			}
 			if(EnemiesCoverPointsManager.instance){
 				EnemiesCoverPointsManager.instance.QueueToGetClosestCoverPoint(enemyAI.Player.position,this);//find point
@@ -121,5 +122,6 @@ public class EnemyCover : MonoBehaviour {
 
 		void  Die  (){
 			ResetCoverPoint();
+			findCover = true;
 		}
 }

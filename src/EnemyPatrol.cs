@@ -34,8 +34,8 @@ public class EnemyPatrol : MonoBehaviour {
 				enemyAI.navMeshAgent.stoppingDistance =0.1f;
 				enemyAI.navMeshAgent.speed=patrolSpeed;
 				// Only horizontal distance counts, because waypoints may sit above or below the
-				// agent.
-				if(Vector3.Distance(wayPoints[index].transform.position,new Vector3(transform.position.x,wayPoints[index].transform.position.y,transform.position.z))<0.1f)
+				// agent; 0.2 because the agent halts at its stopping distance of 0.1.
+				if(Vector3.Distance(wayPoints[index].transform.position,new Vector3(transform.position.x,wayPoints[index].transform.position.y,transform.position.z))<0.2f)
 				{
 					// Wraps around, e.g. with 3 waypoints the order is 0, 1, 2, 0, and waits
 					// waypointStayTime at each.

@@ -43,6 +43,7 @@ public class JobTests {
 		player.transform.position = new Vector3(0, 1, 100);
 		GameObject enemy = Level.Enemy("Enemy", new Vector3(), new Vector3(0, 0, 4), new Vector3(0, 0, -4));
 		GameObject still = Level.Enemy("Still", new Vector3(20, 0, 0));
+		GameObject halted = Level.Enemy("Halted", new Vector3(-20, 0, 0), new Vector3(-20, 0, 0.1f), new Vector3(-20, 0, -4));// at its stopping distance
 		AnimationController anim = enemy.GetComponent<AnimationController>();
 		Run(1);
 		Assert.Equal(AnimationType.walk, anim.currentAnimation);
@@ -51,6 +52,7 @@ public class JobTests {
 		Run(2);
 		Assert.Equal(AnimationType.idle, anim.currentAnimation);
 		Assert.Equal(4, enemy.transform.position.z, 0.1);
+		Assert.True(halted.transform.position.z < -1);
 		Run(8);
 		Assert.Equal(AnimationType.walk, anim.currentAnimation);
 		Assert.InRange(enemy.transform.position.z, -3.9f, -1);
@@ -72,6 +74,19 @@ public class JobTests {
 		Assert.False(relayed.amIActive());
 		Run(1);
 		Assert.True(relayed.amIActive());
+	}
+
+	[Fact]
+	public void J2_AnAwakeEnemyTakesNoFurtherAlarm_SoTheChainEnds() {
+		player.transform.position = new Vector3(0, 1, -200);
+		GameObject first = Level.Enemy("First", new Vector3());
+		Level.Enemy("Second", new Vector3(4, 0, 0));
+		EnemyAI late = Level.Enemy("Late", new Vector3(60, 0, 0)).GetComponent<EnemyAI>();
+		Woken(first);
+		Run(3);
+		late.transform.position = new Vector3(0, 0, 4);
+		Run(3);
+		Assert.False(late.amIActive());
 	}
 
 	[Fact]
@@ -110,6 +125,19 @@ public class JobTests {
 		Run(3);
 		Assert.Equal(CoverStatus.Fire, cover.coverStatus);
 		Assert.Equal(0, Vector3.Distance(enemy.transform.position, new Vector3(3, 0, 4)), 0.2);
+	}
+
+	[Fact]
+	public void J4_AfterAChaseTheEnemyFreesItsPointAndWaitsForAFreeOne() {
+		EnemyCover first = Level.Enemy("First", new Vector3()).GetComponent<EnemyCover>();
+		Level.Cover(new Vector3(3, 0, 4), new Vector3(3, 0, 2));
+		Run(3);
+		EnemyCover second = Level.Enemy("Second", new Vector3(1, 0, 2)).GetComponent<EnemyCover>();
+		Run(1);
+		first.findCover = true;// as chase leaves it
+		Run(3);
+		Assert.Equal(CoverStatus.Busy, first.coverStatus);
+		Assert.Equal(CoverStatus.Fire, second.coverStatus);
 	}
 
 	[Fact]
@@ -199,6 +227,17 @@ public class JobTests {
 	}
 
 	[Fact]
+	public void J7_AnEnemyKilledWhilePatrollingStaysWhereItFell() {
+		player.transform.position = new Vector3(0, 1, -100);
+		GameObject enemy = Level.Enemy("Enemy", new Vector3(), new Vector3(0, 0, 4));
+		Run(0.5f);
+		Vector3 at = enemy.transform.position;
+		enemy.SendMessage("Die", null, SendMessageOptions.DontRequireReceiver);
+		Run(1);
+		Assert.Equal(at, enemy.transform.position);
+	}
+
+	[Fact]
 	public void J8_ARespawnedEnemyIsAwakeAtItsSpawnPoseIdleAndFreeToChaseAgain() {
 		GameObject enemy = Level.Enemy("Enemy", new Vector3());
 		enemy.transform.eulerAngles = new Vector3(0, 90, 0);
@@ -217,6 +256,21 @@ public class JobTests {
 		Run(1);
 		Assert.Equal(AnimationType.run, ai.anim.currentAnimation);
 		Assert.True(enemy.transform.position.z > 1);
+	}
+
+	[Fact]
+	public void J8_WithThePlayerInRangeARespawnedEnemyTakesCoverAgain() {
+		GameObject enemy = Level.Enemy("Enemy", new Vector3());
+		Level.Cover(new Vector3(0, 0, 2), new Vector3(0, 0, -2));
+		EnemyAI ai = Woken(enemy);
+		Run(2);
+		enemy.SendMessage("Die", null, SendMessageOptions.DontRequireReceiver);
+		Run(0.5f);
+		ai.SetUpRespawn();
+		ai.UpdateRespawn();
+		Run(2);
+		Assert.Equal(CoverStatus.Fire, enemy.GetComponent<EnemyCover>().coverStatus);
+		Assert.Equal(2, enemy.transform.position.z, 0.3);
 	}
 
 	[Fact]
