@@ -185,7 +185,6 @@ public class EnemyAI : MonoBehaviour {
 			goneOffline = false;
 		    anim.locked = false;
 			canChase =true;
-			anim.locked = false;
 			anim.UpdateAnimation(AnimationType.idle);
 		}
 		public void CacheTransform(){
