@@ -5,12 +5,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// One test a job of ../shared/jobs.md on scenes built with the start's builders, then the rules they rest on.
-public class JobTests {
+// One test for each part of the enemies' behaviour, on scenes built with the start's builders, then the rules they rest on.
+public class EnemyTests {
 	readonly Text hud;
 	readonly GameObject player;
 
-	public JobTests() {
+	public EnemyTests() {
 		Engine.Clear();
 		hud = Level.Managers();
 		player = Level.Player(new Vector3(0, 1, 8));
@@ -39,7 +39,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J1_PatrolWalksToEachWaypointWaitsThereAndWraps_WithoutWaypointsItSwitchesOff() {
+	public void PatrolWalksToEachWaypointWaitsThereAndWraps_WithoutWaypointsItSwitchesOff() {
 		player.transform.position = new Vector3(0, 1, 100);
 		GameObject enemy = Level.Enemy("Enemy", new Vector3(), new Vector3(0, 0, 4), new Vector3(0, 0, -4));
 		GameObject still = Level.Enemy("Still", new Vector3(20, 0, 0));
@@ -60,7 +60,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J2_ASightedEnemyWakesAndAlarmsTwentyUnitsOneASecond_ARelayedWakeAlarmsFive() {
+	public void ASightedEnemyWakesAndAlarmsTwentyUnitsOneASecond_ARelayedWakeAlarmsFive() {
 		GameObject enemy = Level.Enemy("Enemy", new Vector3(), new Vector3());
 		EnemyAI near = Level.Enemy("Near", new Vector3(18, 0, 0)).GetComponent<EnemyAI>();
 		EnemyAI relayed = Level.Enemy("Relayed", new Vector3(22, 0, 0)).GetComponent<EnemyAI>();
@@ -77,7 +77,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J2_AnAwakeEnemyTakesNoFurtherAlarm_SoTheChainEnds() {
+	public void AnAwakeEnemyTakesNoFurtherAlarm_SoTheChainEnds() {
 		player.transform.position = new Vector3(0, 1, -200);
 		GameObject first = Level.Enemy("First", new Vector3());
 		Level.Enemy("Second", new Vector3(4, 0, 0));
@@ -90,7 +90,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J2_APlayerBehindIsNotSeen_WithinThreeUnitsTheEnemyWakesAnyway() {
+	public void APlayerBehindIsNotSeen_WithinThreeUnitsTheEnemyWakesAnyway() {
 		player.transform.position = new Vector3(0, 1, -8);
 		EnemyAI enemy = Level.Enemy("Enemy", new Vector3()).GetComponent<EnemyAI>();
 		Run(0.5f);
@@ -101,7 +101,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J3_AnAwakeEnemyRunsTowardThePlayerAndStopsAtAttackDistance() {
+	public void AnAwakeEnemyRunsTowardThePlayerAndStopsAtAttackDistance() {
 		player.transform.position = new Vector3(0, 1, 20);
 		GameObject enemy = Level.Enemy("Enemy", new Vector3());
 		Woken(enemy);
@@ -113,7 +113,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J4_TheEnemyReservesTheFreeCoverPointClosestToThePlayerAndFiresFromIt() {
+	public void TheEnemyReservesTheFreeCoverPointClosestToThePlayerAndFiresFromIt() {
 		GameObject enemy = Level.Enemy("Enemy", new Vector3());
 		Level.Cover(new Vector3(0, 0, -6), new Vector3(0, 0, -8));
 		Level.Cover(new Vector3(3, 0, 4), new Vector3(3, 0, 2));
@@ -128,7 +128,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J4_AfterAChaseTheEnemyFreesItsPointAndWaitsForAFreeOne() {
+	public void AfterAChaseTheEnemyFreesItsPointAndWaitsForAFreeOne() {
 		EnemyCover first = Level.Enemy("First", new Vector3()).GetComponent<EnemyCover>();
 		Level.Cover(new Vector3(3, 0, 4), new Vector3(3, 0, 2));
 		Run(3);
@@ -141,7 +141,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J5_TheEnemyTurnsAndFiresEveryShootingDelay_AShotThroughABoxHitsThePlayerAndAlarmsTenUnits() {
+	public void TheEnemyTurnsAndFiresEveryShootingDelay_AShotThroughABoxHitsThePlayerAndAlarmsTenUnits() {
 		GameObject enemy = Level.Enemy("Enemy", new Vector3());
 		enemy.transform.eulerAngles = new Vector3(0, 180, 0);
 		EnemyAI near = Level.Enemy("Near", new Vector3(-8, 0, 0)).GetComponent<EnemyAI>();
@@ -166,7 +166,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J6_OutOfBulletsTheEnemyReloadsOnceAtTheSafePointOnlyAndGoesBack() {
+	public void OutOfBulletsTheEnemyReloadsOnceAtTheSafePointOnlyAndGoesBack() {
 		StringWriter output = Console();
 		GameObject enemy = Level.Enemy("Enemy", new Vector3());
 		Level.Cover(new Vector3(), new Vector3(0, 0, -4));
@@ -193,7 +193,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J7_ADeadEnemyStopsFreesItsCoverDropsItsWeaponAlarmsTenUnitsAndIgnoresAlarms() {
+	public void ADeadEnemyStopsFreesItsCoverDropsItsWeaponAlarmsTenUnitsAndIgnoresAlarms() {
 		GameObject enemy = Level.Enemy("Enemy", new Vector3());
 		enemy.transform.eulerAngles = new Vector3(0, 180, 0);
 		EnemyAI near = Level.Enemy("Near", new Vector3(-8, 0, 0)).GetComponent<EnemyAI>();
@@ -227,7 +227,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J7_AnEnemyKilledWhilePatrollingStaysWhereItFell() {
+	public void AnEnemyKilledWhilePatrollingStaysWhereItFell() {
 		player.transform.position = new Vector3(0, 1, -100);
 		GameObject enemy = Level.Enemy("Enemy", new Vector3(), new Vector3(0, 0, 4));
 		Run(0.5f);
@@ -238,7 +238,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J8_ARespawnedEnemyIsAwakeAtItsSpawnPoseIdleAndFreeToChaseAgain() {
+	public void ARespawnedEnemyIsAwakeAtItsSpawnPoseIdleAndFreeToChaseAgain() {
 		GameObject enemy = Level.Enemy("Enemy", new Vector3());
 		enemy.transform.eulerAngles = new Vector3(0, 90, 0);
 		Level.Cover(new Vector3(0, 0, -11), new Vector3(0, 0, -12));
@@ -259,7 +259,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J8_WithThePlayerInRangeARespawnedEnemyTakesCoverAgain() {
+	public void WithThePlayerInRangeARespawnedEnemyTakesCoverAgain() {
 		GameObject enemy = Level.Enemy("Enemy", new Vector3());
 		Level.Cover(new Vector3(0, 0, 2), new Vector3(0, 0, -2));
 		EnemyAI ai = Woken(enemy);
@@ -274,7 +274,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J9_TheHudShowsTheKillCount() {
+	public void TheHudShowsTheKillCount() {
 		Engine.Step(0.02f);
 		GameManager._enemiesKilled = 3;
 		Engine.Step(0.02f);
@@ -282,7 +282,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J10_ANewLevelClearsKillsCoinsAndFlagsButKeepsHealthAndTheTarget() {
+	public void ANewLevelClearsKillsCoinsAndFlagsButKeepsHealthAndTheTarget() {
 		GameManager._enemiesKilled = GameManager.coins = 5;
 		GameManager._PlayCOtrol = GameManager._levelload = true;
 		GameManager._playerHealth = 40;
@@ -295,7 +295,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J11_AParticleHitPrintsCollision() {
+	public void AParticleHitPrintsCollision() {
 		StringWriter output = Console();
 		Level.Enemy("Enemy", new Vector3()).SendMessage("OnParticleCollision", null, SendMessageOptions.DontRequireReceiver);
 		Assert.Contains("Collision", output.ToString());
