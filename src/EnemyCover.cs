@@ -29,11 +29,7 @@ public class EnemyCover : MonoBehaviour {
 		/// </summary>
 		public IEnumerator UpdateCoverPoint(){
 			
-			if(coverPointIndex!=-1)
-			{
-				EnemiesCoverPointsManager.instance.allPoints[coverPointIndex].occupied =false;
-				coverPointIndex =-1;
-			}
+			ResetCoverPoint();
 			if(EnemiesCoverPointsManager.instance){
 				EnemiesCoverPointsManager.instance.QueueToGetClosestCoverPoint(enemyAI.Player.position,this);//find point
 				
